@@ -53,6 +53,7 @@ namespace ImageOverlayUtility {
             this.bordersOn = true;
             this.buttonsOn = false;
             this.restoringPositionAndSize = false;
+            this.updateHandles();
         }
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
@@ -69,6 +70,23 @@ namespace ImageOverlayUtility {
             }
             if (parameters.height != null && parameters.height > 0 && parameters.height != null) {
                 this.Height = parameters.height.Value;
+            }
+        }
+
+        /// <summary>
+        /// The handles take the Display preferences: fill from color 1, outline from color 2.
+        /// </summary>
+        internal void updateHandles() {
+            Properties.Settings settings = Properties.Settings.Default;
+            System.Windows.Media.SolidColorBrush fill = HelperMethods.SolidColorBrushFromMediaColor(HelperMethods.MediaColorFromDrawingColor(settings.handlesColor1));
+            System.Windows.Media.SolidColorBrush outline = HelperMethods.SolidColorBrushFromMediaColor(HelperMethods.MediaColorFromDrawingColor(settings.handlesColor2));
+            System.Windows.Media.Effects.DropShadowEffect dropShadow = new System.Windows.Media.Effects.DropShadowEffect { Opacity = settings.dropShadowOpacity, BlurRadius = settings.dropShadowBlurRadius };
+            foreach (System.Windows.Shapes.Rectangle handle in new[] { topBorder, bottomBorder, leftBorder, rightBorder, topLeftBorder, topRightBorder, bottomLeftBorder, bottomRightBorder }) {
+                handle.Fill = fill;
+                handle.Stroke = outline;
+                handle.StrokeThickness = settings.handlesOutlineSize;
+                handle.Opacity = settings.handlesOpacity;
+                handle.Effect = dropShadow;
             }
         }
 
@@ -251,8 +269,8 @@ namespace ImageOverlayUtility {
                                 int min = System.Math.Min(R, System.Math.Min(G, B));
                                 *pixel = *(pixel + 1) = *(pixel + 2) = (byte)((max + min) / 2);
                                 break;
-                            case "luminosity": // perceived lightness
-                                *pixel = *(pixel + 1) = *(pixel + 2) = (byte)(0.21 * (*pixel) + 0.72 * (*(pixel + 1)) + 0.07 * (*(pixel + 2)));
+                            case "luminosity": // perceived lightness; the bytes run blue, green, red
+                                *pixel = *(pixel + 1) = *(pixel + 2) = (byte)(0.07 * (*pixel) + 0.72 * (*(pixel + 1)) + 0.21 * (*(pixel + 2)));
 
                                 break;
                         }
@@ -442,9 +460,8 @@ namespace ImageOverlayUtility {
         }
 
         internal void toggleClickThru(object sender, RoutedEventArgs e) {
-            // The choice is based on the stored clickThru setting. Enable and disable each write
-            // parameters.clickThru.
-            if (Properties.Settings.Default.clickThru) {
+            // The choice is based on parameters.clickThru, which enable and disable each write.
+            if (parameters.clickThru == true) {
                 this.disableClickThru(sender, e);
             } else {
                 this.enableClickThru(sender, e);
