@@ -144,9 +144,10 @@ namespace ImageOverlayUtility {
                 this.bitmapImage = image;
                 System.Drawing.Bitmap bitmap = HelperMethods.BitmapFromBitmapImage(image);
                 // imageWidth and imageHeight must be set before setToActualSize below, because it
-                // sizes the window from them.
+                // sizes the window from them. The GDI copy is needed for nothing else.
                 this.imageWidth = bitmap.Width;
                 this.imageHeight = bitmap.Height;
+                bitmap.Dispose();
                 WpfAnimatedGif.ImageBehavior.SetAnimatedSource(this.pictureBox, image);
                 // Actual size is applied only while borders are on, and then borders are toggled
                 // off. A second load in actual-size mode keeps the current size.
@@ -196,7 +197,8 @@ namespace ImageOverlayUtility {
         private BitmapImage getEdgeDetectedImage(BitmapImage bitmapImage) {
             // A wait cursor is shown while the filter runs and cleared before returning.
             System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-            Bitmap bitmap = HelperMethods.BitmapFromBitmapImage(bitmapImage);
+            Bitmap original = HelperMethods.BitmapFromBitmapImage(bitmapImage);
+            Bitmap bitmap = original;
             // An unrecognised algorithm name matches no case. The bitmap then passes through
             // unfiltered, only converted.
             switch (Properties.Settings.Default.edgeDetectionAlgorithm) {
@@ -238,7 +240,11 @@ namespace ImageOverlayUtility {
                     break;
             }
             System.Windows.Input.Mouse.OverrideCursor = null;
-            return HelperMethods.BitmapImageFromBitmap(bitmap);
+            // The GDI bitmaps are released once converted; original and bitmap are the same one
+            // when no filter ran, and disposing twice is harmless.
+            using (original)
+            using (bitmap)
+                return HelperMethods.BitmapImageFromBitmap(bitmap);
         }
 
         private BitmapImage getGrayscaleImage(BitmapImage bitmapImage) {
@@ -280,7 +286,8 @@ namespace ImageOverlayUtility {
             }
             bitmap.UnlockBits(data);
             System.Windows.Input.Mouse.OverrideCursor = null;
-            return HelperMethods.BitmapImageFromBitmap(bitmap);
+            using (bitmap)
+                return HelperMethods.BitmapImageFromBitmap(bitmap);
         }
 
         private BitmapImage getInvertedImage(BitmapImage bitmapImage) {
@@ -303,7 +310,8 @@ namespace ImageOverlayUtility {
             }
             bitmap.UnlockBits(data);
             System.Windows.Input.Mouse.OverrideCursor = null;
-            return HelperMethods.BitmapImageFromBitmap(bitmap);
+            using (bitmap)
+                return HelperMethods.BitmapImageFromBitmap(bitmap);
         }
 
         internal void rotate(double degrees) {

@@ -40,23 +40,23 @@ namespace ImageOverlayUtility
 			// box and keeps the dialog above it.
 			this.Owner = controlBox;
 			this.controlBox = controlBox;
+			// The settings are shown before the window loads, so the selection and check handlers,
+			// which skip changes made before IsLoaded, neither mark the algorithms as changed nor
+			// refresh the overlay's filters.
+			loadSettings();
 		}
 
 		/******************************************************************
-		 * Description: Window_Loaded event method- loads the settings displayed in the window
+		 * Description: Window_Loaded event method- disables the preset controls that the licence does not allow
 		 * Arguments: object sender - the sending object
 		 *		      RoutedEventArgs e - the event arguments
 		 * Return: N/a (event)
-		 *		   Properties.Settings.Default.edgeDetectionAlgorithm - contains the default algorithm the image overlays should use
-		 *		   Properties.Settings.Default.grayscaleConversionAlgorithm - contains the default algorithm the image overlays should use
 		 ******************************************************************/
 		private void Window_Loaded(object sender, RoutedEventArgs e)
 		{
-			// loadSettings must run before the licence checks below. For values 1 and 2 it sets
-			// the tray check box IsEnabled to true, and the saving check has to override that. The
-			// controls are only disabled, so they still show the stored values.
-			loadSettings();
-
+			// loadSettings has run in the constructor, before the licence checks below. For values
+			// 1 and 2 it sets the tray check box IsEnabled to true, and the saving check has to
+			// override that. The controls are only disabled, so they still show the stored values.
 			if (!LicensingSystem.isPresetLoadingEnabled())
 			{
 				radioButtonMinimizeControlBoxOnPresetLoadAlways.IsEnabled = false;
@@ -152,8 +152,9 @@ namespace ImageOverlayUtility
 		private void buttonSave_Click(object sender, RoutedEventArgs e)
 		{
 			// Update setting in memory
-			Properties.Settings.Default.edgeDetectionAlgorithm = ((ComboBoxItem)this.comboBoxEdgeDetectionAlgorithm.SelectedItem).Name;
-			Properties.Settings.Default.grayscaleConversionAlgorithm = ((ComboBoxItem)this.comboBoxGrayscaleConversionAlgorithm.SelectedItem).Name;
+			// A box left with no selection (a stored name that matches no item) keeps the stored name.
+			Properties.Settings.Default.edgeDetectionAlgorithm = (this.comboBoxEdgeDetectionAlgorithm.SelectedItem as ComboBoxItem)?.Name ?? Properties.Settings.Default.edgeDetectionAlgorithm;
+			Properties.Settings.Default.grayscaleConversionAlgorithm = (this.comboBoxGrayscaleConversionAlgorithm.SelectedItem as ComboBoxItem)?.Name ?? Properties.Settings.Default.grayscaleConversionAlgorithm;
 
 			this.controlBox.populateOpacityChain();
 

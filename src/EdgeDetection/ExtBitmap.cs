@@ -26,17 +26,20 @@ namespace ImageOverlayUtility.EdgeDetection
 
 		public static Bitmap Laplacian3x3OfGaussian3x3Filter(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian3x3), false, Matrix.Laplacian3x3);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian3x3))
+				return convolve(smoothed, false, Matrix.Laplacian3x3);
 		}
 
 		public static Bitmap Laplacian3x3OfGaussian5x5Filter1(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian5x5Type1), false, Matrix.Laplacian3x3);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian5x5Type1))
+				return convolve(smoothed, false, Matrix.Laplacian3x3);
 		}
 
 		public static Bitmap Laplacian3x3OfGaussian5x5Filter2(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian5x5Type2), false, Matrix.Laplacian3x3);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian5x5Type2))
+				return convolve(smoothed, false, Matrix.Laplacian3x3);
 		}
 
 		public static Bitmap Laplacian5x5Filter(Bitmap source, bool grayscale)
@@ -46,17 +49,20 @@ namespace ImageOverlayUtility.EdgeDetection
 
 		public static Bitmap Laplacian5x5OfGaussian3x3Filter(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian3x3), false, Matrix.Laplacian5x5);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian3x3))
+				return convolve(smoothed, false, Matrix.Laplacian5x5);
 		}
 
 		public static Bitmap Laplacian5x5OfGaussian5x5Filter1(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian5x5Type1), false, Matrix.Laplacian5x5);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian5x5Type1))
+				return convolve(smoothed, false, Matrix.Laplacian5x5);
 		}
 
 		public static Bitmap Laplacian5x5OfGaussian5x5Filter2(Bitmap source)
 		{
-			return convolve(convolve(source, true, Matrix.Gaussian5x5Type2), false, Matrix.Laplacian5x5);
+			using (Bitmap smoothed = convolve(source, true, Matrix.Gaussian5x5Type2))
+				return convolve(smoothed, false, Matrix.Laplacian5x5);
 		}
 
 		public static Bitmap LaplacianOfGaussianFilter(Bitmap source)
