@@ -40,9 +40,9 @@ namespace ImageOverlayUtility
 			// box and keeps the dialog above it.
 			this.Owner = controlBox;
 			this.controlBox = controlBox;
-			// The settings are shown before the window loads, so the selection and check handlers,
-			// which skip changes made before IsLoaded, neither mark the algorithms as changed nor
-			// refresh the overlay's filters.
+			// The settings are shown before the window loads, so the handlers that skip changes
+			// made before IsLoaded neither mark the algorithms as changed nor refresh the overlay's
+			// filters.
 			loadSettings();
 		}
 
